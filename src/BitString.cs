@@ -1,0 +1,4 @@
+internal class BitString
+{
+    public int len, val;
+}

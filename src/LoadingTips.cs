@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+
+public class LoadingTips:VoBase
+{
+    public Dictionary<string, string> dict;
+    public LoadingTips()
+    {
+    }
+    public override MyJson.IJsonNode Serialized()
+    {
+        MyJson.JsonNode_Object jsonNode_Object = new MyJson.JsonNode_Object();
+        if (dict == null)
+        {
+            jsonNode_Object.Add("dict", jsonNull());
+        }
+        else
+        {
+            MyJson.JsonNode_Object jsonNode_Object2 = new MyJson.JsonNode_Object();
+            foreach (KeyValuePair<string, string> current in this.dict)
+            {
+                jsonNode_Object2.Add(current.Key, new MyJson.JsonNode_ValueString(current.Value));
+            }
+            jsonNode_Object.Add("dict", jsonNode_Object2);
+        }
+        return jsonNode_Object;
+    }
+    public override void Unserialized(MyJson.IJsonNode json)
+    {
+        MyJson.JsonNode_Object jsonNode_Object = json as MyJson.JsonNode_Object;
+        if (jsonNode_Object.ContainsKey("dict") && !jsonNode_Object["dict"].IsNull())
+        {
+            MyJson.JsonNode_Object jsonNode_Object2 = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
+            dict = new Dictionary<string, string>();
+            foreach (KeyValuePair<string, MyJson.IJsonNode> current in jsonNode_Object2)
+            {
+                dict[current.Key] = (string)((current.Value as MyJson.JsonNode_ValueString));
+            }
+        }
+    }
+}

@@ -1,0 +1,1 @@
+public delegate void PokerClick(Poker val, int way);

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // 房间类 每个房间的属性
-public delegate void Event_DeskPlayerChanged(Player p, PlayerChangedType type);
-public delegate void Event_DeskChanged(int deskid);
-public delegate void Event_EnterDeskCompleted(int ret);
 
 public class GameConfig
 {

@@ -9,12 +9,9 @@ using Mono.Cecil;
 using Mono.Cecil.Cil;
 using Mono.Cecil.Pdb;
 using System.Reflection.Emit;
-using Rensanix.EncryptDecrypt;
 using System.Reflection;
 using UnityEngine;
 
-public delegate void Event_Common();
-public delegate void DataUpdate(int rs);
 
 public class VelnetraSDK : MonoBehaviour
 {
@@ -407,16 +404,10 @@ public class MessageHelper : MonoBehaviour
 }
 
 //socket连接关闭 通知
-public delegate void Event_SocketClose_Role();
-public delegate void Event_SocketClose_Game();
 public delegate void Event_SocketClose_SmallGame();
 //推送消息通知
-public delegate void Event_MessageArrivaled_Role(MessageDate msg);
-public delegate void Event_MessageArrivaled_Game(MessageDate msg);
 public delegate void Event_MessageArrivaled_SmallGame(MessageDate msg);
 //socket连接通过 通知
-public delegate void Event_Connected_Role(int cd);
-public delegate void Event_Connected_Game(int cd);
 public delegate void Event_Connected_SmallGame(int cd);
 //心跳通知
 public delegate void Event_Heart_Game();

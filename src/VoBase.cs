@@ -7,7 +7,7 @@ public class VoBase
     public void Unserialized(string json)
     {
         if (json != string.Empty)
-            Unserialized(MyJson.Parse(json));
+            Unserialized(MyJson.MyJson.Parse(json));
     }
     protected MyJson.JsonNode_ValueNumber jsonNull()
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Blank placeholders for the editor assets that the jobs load through Resources.Load (prefabs, skeleton
 /// data, materials). They carry the project's own components and the children each Awake looks up.
 /// </summary>
-public static class Placeholders
+public static partial class Placeholders
 {
 	public static void Register()
 	{

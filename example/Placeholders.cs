@@ -21,6 +21,8 @@ public static partial class Placeholders
 		data.name = "10004_SkeletonData";
 		Resources.Register("RoleAni/10004/10004_SkeletonData", data);
 		Resources.Register("RoleAni/10004/10004_Material", new Material(Shader.Find("Spine/Skeleton")) { name = "10004_Material" });
+		RegisterTable();
+		RegisterSound();
 	}
 
 	/// <summary>An object registered under path before it is filled: an asset, out of the scene, as a prefab is.</summary>

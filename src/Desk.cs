@@ -131,6 +131,7 @@ public class Desk
         if (self != null)
         {
             OnPlayerChanged -= self.Desk_OnPlayerChanged;
+            self.PlayerArr.Release();
             self.DeskPlayerNum = playerNum;
             self.PlayerArr = null;
             self.playerSelf = null;
@@ -145,6 +146,7 @@ public class Desk
         if (self != null)
         {
             self.DeskPlayerNum = 4;
+            self.PlayerArr.Release();
             self.PlayerArr = null;
             self.playerSelf = null;
             self = null;
@@ -289,6 +291,16 @@ public class Desk
             Global_Variable.event_UpdatePlayerRank += new Event_UpdatePlayerInfo(Onevent_UpdatePlayerRank);
             Global_Variable.event_UpdatePlayerCrit += new Event_UpdatePlayerInfo(Onevent_UpdatePlayerCrit);
             Global_Variable.event_PlayerInfoReconnect += Onevent_PlayerInfoReconnect;
+        }
+
+        public void Release()
+        {
+            Global_Variable.event_HttpGetUserNick -= Onevent_HttpGetUserNick;
+            Global_Variable.event_PlayerInfoReady -= Onevent_PlayerInfoReady;
+            Global_Variable.event_UpdatePlayerInfo -= Onevent_UpdatePlayerInfo;
+            Global_Variable.event_UpdatePlayerRank -= Onevent_UpdatePlayerRank;
+            Global_Variable.event_UpdatePlayerCrit -= Onevent_UpdatePlayerCrit;
+            Global_Variable.event_PlayerInfoReconnect -= Onevent_PlayerInfoReconnect;
         }
 
         private void Onevent_HttpGetUserNick(Dictionary<string, string> dic, int type)

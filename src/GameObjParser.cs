@@ -65,6 +65,8 @@ public static class GameObjParser
             return obj.AddComponent<Light>();
         if (type.Equals("MeshFilter"))
             return obj.AddComponent<MeshFilter>();
+        if (type.Equals("MeshCollider"))
+            return obj.AddComponent<MeshCollider>();
         if (type.Equals("MeshRenderer"))
             return obj.AddComponent<MeshRenderer>();
         if (type.Equals("Rigidbody"))

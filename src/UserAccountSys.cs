@@ -2,6 +2,23 @@ public class UserAccountSys
 {
     //CALLBACK EVENT
     public static event Event_UserAccount event_useraccount;
+    static UserAccountSys()
+    {
+        HttpManager.event_HttpCallback += HttpCallback;
+    }
+    static void HttpCallback(oneForm msg)
+    {
+        if (msg.Com != 10000) return;
+        switch (msg.Task)
+        {
+            case AccountType.InitAccount: CallBack_InitAccountSys(msg); break;
+            case AccountType.ModifyNick: CallBack_ModifyNick(msg); break;
+            case AccountType.BindPhoneNum: CallBack_BindingPhoneNumber(msg); break;
+            case AccountType.RealNameAuth: CallBack_RealNameAuthentication(msg); break;
+            case AccountType.ChangePassword: CallBack_ChangePassword(msg); break;
+            case AccountType.UnBindPhoneNum: CallBack_UnBindingPhoneNumber(msg); break;
+        }
+    }
     //msg_code :: 11
     public static void InitAccountSys()
     {
@@ -175,6 +192,20 @@ public class UserAccountSys
     {
         string[] val = null;
         HttpData data = new HttpData();
+        bindingphone bind = new bindingphone();
+        if (msg.Return == null)
+        {
+            data.status = RESULT_STATUS.HTTPERROR;
+        }
+        else
+        {
+            data.Unserialized(msg.Return.text);
+            if (data.status == RESULT_STATUS.SUCCESS)
+            {
+                bind.Unserialized(data.data);
+                val = new string[] { bind.utel };
+            }
+        }
         if (event_useraccount != null)
         {
             event_useraccount((int)data.status, AccountType.UnBindPhoneNum, val, null);

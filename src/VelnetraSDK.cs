@@ -400,6 +400,12 @@ public class MessageHelper : MonoBehaviour
             MessageManage.Socket_Role.Close();
             MessageManage.Socket_Role.ExitAPP();
         }
+
+        if (MessageManage.Socket_SmallGame != null)
+        {
+            MessageManage.Socket_SmallGame.Close();
+            MessageManage.Socket_SmallGame.ExitAPP();
+        }
     }
 }
 
@@ -996,7 +1002,7 @@ public static class HttpManager
                             {
                                 if (tmp.www[j].error != null)
                                 {
-                                    tmp.ReSend(false);
+                                    if (j == tmp.www.Count - 1) tmp.ReSend(false);
                                 }
                                 else
                                 {

@@ -77,7 +77,6 @@ namespace UnityEngine
 			return new Vector3(r.x + (l.x / (h * aspect) + 1f) * 0.5f * r.width, r.y + (l.y / h + 1f) * 0.5f * r.height, l.z);
 		}
 		public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; this.replacementTag = replacementTag; }
-		public void ResetReplacementShader() { replacementShader = null; replacementTag = null; }
 	}
 
 	/// <summary>Play state of one clip; time runs with Time.time while playing.</summary>
@@ -126,15 +125,11 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop, mute;
-		double start = double.NaN, oneShotEnd;
-		bool paused;
-		public bool isPlaying => isActiveAndEnabled && (Time.timeD < oneShotEnd || !double.IsNaN(start) && !paused && clip != null && (loop || Time.timeD - start < clip.length));
-		public void Play() { start = Time.timeD; paused = false; }
-		public void Stop() { start = double.NaN; oneShotEnd = 0; }
-		public void Pause() => paused = true;
-		/// <summary>Plays a clip besides the current one (isPlaying covers it).</summary>
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { if (clip != null) oneShotEnd = Math.Max(oneShotEnd, Time.timeD + clip.length); }
+		public bool loop;
+		double start = double.NaN;
+		public bool isPlaying => isActiveAndEnabled && !double.IsNaN(start) && clip != null && (loop || Time.timeD - start < clip.length);
+		public void Play() { start = Time.timeD; }
+		public void Stop() { start = double.NaN; }
 		internal override void Disabled() => Stop();
 	}
 

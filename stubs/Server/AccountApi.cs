@@ -24,12 +24,6 @@ namespace Server
         public static Dictionary<string, string> ParseForm(string contentType, string body)
         {
             Dictionary<string, string> f = new Dictionary<string, string>();
-            if (contentType != null && contentType.StartsWith("multipart/form-data"))
-            {
-                foreach (Match m in Regex.Matches(body, "name=\"([^\"]*)\"[^\\r\\n]*\\r\\n(?:[^\\r\\n]+\\r\\n)*\\r\\n(.*?)\\r\\n--", RegexOptions.Singleline))
-                    f[m.Groups[1].Value] = m.Groups[2].Value;
-                return f;
-            }
             NameValueCollection q = HttpUtility.ParseQueryString(body);
             foreach (string k in q.AllKeys)
                 if (k != null) f[k] = q[k];

@@ -3,38 +3,19 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
+	public enum Method { Linear, EaseOut, EaseInOut, BounceIn }
 	public Method method = Method.Linear;
-	public float duration = 1f, delay;
-	float mFactor, mWait;
-	public float tweenFactor { get { return mFactor; } }
+	public float duration = 1f;
+	float mFactor;
 	protected void Update()
 	{
-		float dt = Time.deltaTime;
-		if (mWait < delay)
-		{
-			mWait += dt;
-			if (mWait < delay) return;
-			dt = mWait - delay;
-		}
-		mFactor = duration > 0f ? Mathf.Clamp01(mFactor + dt / duration) : 1f;
-		Sample(mFactor);
+		mFactor = duration > 0f ? Mathf.Clamp01(mFactor + Time.deltaTime / duration) : 1f;
+		float f = method == Method.EaseOut ? Mathf.Sin(mFactor * Mathf.PI / 2f) : method == Method.EaseInOut ? (1f - Mathf.Cos(mFactor * Mathf.PI)) / 2f
+			: method == Method.BounceIn ? 1f - Bounce(1f - mFactor) : mFactor;
+		OnUpdate(f);
 		if (mFactor >= 1f) enabled = false;
 	}
-	public void Sample(float factor) { OnUpdate(Ease(Mathf.Clamp01(factor))); }
 	protected abstract void OnUpdate(float factor);
-	float Ease(float f)
-	{
-		switch (method)
-		{
-			case Method.EaseIn: return 1f - Mathf.Cos(f * Mathf.PI / 2f);
-			case Method.EaseOut: return Mathf.Sin(f * Mathf.PI / 2f);
-			case Method.EaseInOut: return (1f - Mathf.Cos(f * Mathf.PI)) / 2f;
-			case Method.BounceIn: return 1f - Bounce(1f - f);
-			case Method.BounceOut: return Bounce(f);
-		}
-		return f;
-	}
 	static float Bounce(float f)
 	{
 		if (f < 1f / 2.75f) return 7.5625f * f * f;
@@ -47,7 +28,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		T t = go.GetComponent<T>();
 		if (t == null) t = go.AddComponent<T>();
-		t.mFactor = 0f; t.mWait = 0f; t.delay = 0f;
+		t.mFactor = 0f;
 		t.duration = duration; t.method = Method.Linear; t.enabled = true;
 		return t;
 	}

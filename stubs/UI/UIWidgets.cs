@@ -150,19 +150,10 @@ public class UISpriteAnimation : MonoBehaviour
 public static class NGUITools
 {
 	public static float soundVolume = 1f;
-	static AudioSource mSource;
 	public static void SetLayer(GameObject go, int layer)
 	{
 		go.layer = layer;
 		Transform t = go.transform;
 		for (int i = 0; i < t.childCount; ++i) SetLayer(t.GetChild(i).gameObject, layer);
-	}
-	public static AudioSource PlaySound(AudioClip clip, float volume)
-	{
-		volume *= soundVolume;
-		if (clip == null || volume < 0.01f) return null;
-		if (mSource == null) mSource = new GameObject("UI Sound").AddComponent<AudioSource>();
-		mSource.PlayOneShot(clip, volume);
-		return mSource;
 	}
 }

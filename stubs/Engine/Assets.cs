@@ -71,7 +71,6 @@ namespace UnityEngine
 		internal TextAsset(byte[] data) { this.data = data; }
 		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
 		public byte[] bytes => (byte[])data.Clone();
-		public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
 	}
 
 	public class Texture : Object
@@ -80,7 +79,7 @@ namespace UnityEngine
 		public int height { get; protected set; }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+	public enum TextureFormat { Alpha8 = 1, RGBA32 = 4, RGB565 = 7 }
 
 	/// <summary>Pixels in rows from the bottom, like the engine.</summary>
 	public class Texture2D : Texture
@@ -161,11 +160,10 @@ namespace UnityEngine
 		public static Shader Find(string name) { if (!shaders.TryGetValue(name, out var s)) shaders[name] = s = new Shader { name = name }; return s; }
 	}
 
-	/// <summary>Named texture and colour properties; mainTexture is "_MainTex", color is "_Color".</summary>
+	/// <summary>Named texture properties.</summary>
 	public class Material : Object
 	{
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public Shader shader;
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
@@ -173,10 +171,7 @@ namespace UnityEngine
 			shader = source.shader;
 			name = source.name;
 			textures = new Dictionary<string, Texture>(source.textures);
-			colors = new Dictionary<string, Color>(source.colors);
 		}
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Color color { get { return colors.TryGetValue("_Color", out var c) ? c : Color.white; } set { colors["_Color"] = value; } }
 		public void SetTexture(string propertyName, Texture texture) => textures[propertyName] = texture;
 		public Texture GetTexture(string propertyName) => textures.TryGetValue(propertyName, out var t) ? t : null;
 		internal override Object CloneAsset() => new Material(this);
@@ -216,7 +211,6 @@ namespace UnityEngine
 
 	public class Font : Object
 	{
-		public Font() { }
 		public Font(string name) { this.name = name; }
 	}
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+		public Mesh mesh { get { return sharedMesh; } }
 	}
 
 	public class Collider : Component { public bool enabled = true; }
@@ -133,12 +133,5 @@ namespace UnityEngine
 		internal override void Disabled() => Stop();
 	}
 
-	/// <summary>Plays (looping) from Play until Stop.</summary>
-	public class ParticleSystem : Component
-	{
-		double start = double.NaN;
-		public bool isPlaying => !double.IsNaN(start) && gameObject.activeInHierarchy;
-		public void Play() { start = Time.timeD; }
-		public void Stop() { start = double.NaN; }
-	}
+	public class ParticleSystem : Component { }
 }

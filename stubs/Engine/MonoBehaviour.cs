@@ -21,8 +21,6 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.routines) if (c.owner == this && c.root == routine) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { foreach (var c in Engine.routines) if (c.owner == this) c.done = true; }
 
 		internal override void Awoken() => Call(this, "Awake");

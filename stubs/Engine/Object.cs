@@ -19,10 +19,8 @@ namespace UnityEngine
 		internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 		public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object o) => o is Object x ? this == x : o == null && destroyed;
 		public override int GetHashCode() => id;
-		public override string ToString() => name + " (" + GetType().FullName + ")";
 		internal virtual Object CloneAsset() { var o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
 
 		/// <summary>Clones a game object with its children and components (or a component's whole object, or an asset).</summary>
@@ -61,7 +59,6 @@ namespace UnityEngine
 			all.Add(this);
 		}
 		public Transform transform => tr;
-		public GameObject gameObject => this;
 		public bool activeSelf => self;
 		public bool activeInHierarchy => self && !destroyed && (tr.parentT == null ? !asset : tr.parentT.go.activeInHierarchy);
 		internal bool InScene => !tr.root.go.asset;
@@ -103,7 +100,7 @@ namespace UnityEngine
 		{
 			if (type == typeof(Transform)) return tr;
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+				foreach (var t in new[] { rc.m_Type0, rc.m_Type1 })
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
@@ -298,11 +295,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0, m_Type1;
 		public RequireComponent(Type t) { m_Type0 = t; }
 		public RequireComponent(Type t0, Type t1) { m_Type0 = t0; m_Type1 = t1; }
 	}

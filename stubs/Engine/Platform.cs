@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
 	public static class Application
 	{
@@ -24,7 +24,7 @@ namespace UnityEngine
 		public static int height { get; set; } = 720;
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
@@ -75,8 +75,6 @@ namespace UnityEngine
 		static readonly System.Random rng = new System.Random();
 		/// <summary>Integer in [min, max) (min when max &lt;= min).</summary>
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-		/// <summary>Float in [min, max].</summary>
-		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 	}
 
 	public struct LayerMask

@@ -25,7 +25,6 @@ namespace UnityEngine
 			get { return parentT == null ? lr : parentT.rotation * lr; }
 			set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }

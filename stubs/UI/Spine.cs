@@ -89,13 +89,11 @@ public class SkeletonDataAsset : UnityEngine.Object
 public class SkeletonAnimation : MonoBehaviour
 {
 	public SkeletonDataAsset skeletonDataAsset;
-	public Spine.Skeleton skeleton { get; private set; }
 	public Spine.AnimationState state { get; private set; }
 
-	// Rebuilds skeleton and state from skeletonDataAsset (both null without one).
+	// Rebuilds state from skeletonDataAsset (null without one).
 	public void Reset()
 	{
-		skeleton = skeletonDataAsset == null ? null : new Spine.Skeleton();
 		state = skeletonDataAsset == null ? null : new Spine.AnimationState(skeletonDataAsset);
 	}
 

@@ -20,7 +20,7 @@ public class UIEventTrigger : MonoBehaviour
 
 public class UIAnchor : MonoBehaviour
 {
-	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
+	public enum Side { TopLeft = 2, Center = 8 }
 	public Side side = Side.Center;
 	public Vector2 pixelOffset;
 }
@@ -40,7 +40,7 @@ public class UIButtonScale : MonoBehaviour
 
 public class UIPlaySound : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnPress, OnRelease }
+	public enum Trigger { OnClick, OnPress }
 	public AudioClip audioClip;
 	public Trigger trigger = Trigger.OnClick;
 	public float volume = 1f;
@@ -95,7 +95,7 @@ public class UIScrollBar : UIProgressBar
 
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted }
+	public enum Movement { Horizontal, Vertical }
 	public Movement movement = Movement.Horizontal;
 }
 

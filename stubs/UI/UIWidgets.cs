@@ -48,7 +48,6 @@ public class UIWidget : MonoBehaviour
 	public int width { get { return mWidth; } set { mWidth = value; MarkAsChanged(); } }
 	public int height { get { return mHeight; } set { mHeight = value; MarkAsChanged(); } }
 	public Color color { get { return mColor; } set { mColor = value; MarkAsChanged(); } }
-	public float alpha { get { return mColor.a; } set { mColor.a = value; MarkAsChanged(); } }
 	public UIPanel panel
 	{
 		get
@@ -113,7 +112,6 @@ public class UIAtlas : MonoBehaviour
 
 public class UIFont : MonoBehaviour
 {
-	public UIAtlas atlas;
 }
 
 public class UISpriteAnimation : MonoBehaviour

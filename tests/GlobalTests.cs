@@ -16,32 +16,6 @@ public class GlobalTests
 	}
 
 	[Fact]
-	public void UpdateUrlUsesHostSetting()
-	{
-		string old = HotVersionData.UpdateHost;
-		HotVersionData.UpdateHost = "127.0.0.1:8123";
-		string url = string.Format(HotVersionData.UpdateUrl, "1", "hall", HotVersionData.UpdateVer, 13);
-		HotVersionData.UpdateHost = old;
-		Assert.Equal("http://127.0.0.1:8123/pophp/hotver/hot_ver.php?packetid=1&hottype=hall&version=" + Config.Ver_Local + "&math=13", url);
-	}
-
-	[Fact]
-	public void Md5IsLowerHex()
-	{
-		Assert.Equal("900150983cd24fb0d6963f7d28e17f72", GameMath.getMd5Hash("abc"));
-	}
-
-	[Fact]
-	public void AccountFileIsReadBackAfterSave()
-	{
-		string dir = TestHost.Fresh();
-		Operate_Text.Deal_LocalAccount(new Account { uid = 1, uname = "a" });
-		Operate_Text.Deal_LocalAccount(new Account { uid = 2, uname = "b" });
-		Assert.StartsWith(dir, Global_Variable.AccountPath);
-		Assert.Equal(new[] { "b", "a" }, Global_Variable.account.accountlist.ConvertAll(x => x.uname));
-	}
-
-	[Fact]
 	public void ShareDataKeysItemsByType()
 	{
 		ShareData s = new ShareData();

@@ -95,6 +95,7 @@ public class Poker : PokerMini
             img_back.spriteName = "face1";
             img_dhua.spriteName = huaname;
             img_xhua.spriteName = huaname;
+            img_paival.spriteName = valname;
             if (hua == PK_Hua.h_Hei || hua == PK_Hua.h_Cao || hua == PK_Hua.h_Xiaow || hua == PK_Hua.h_Daw)
             {
                 img_paival.spriteName = valname;
@@ -209,6 +210,7 @@ public class Poker : PokerMini
             isSelected = false;
             Sequence seq = DOTween.Sequence();
             seq.Append(transRoot.DOLocalMove(selectOffset[0], time));
+            collSelf.center = selectOffset[0];
         }
 
     }

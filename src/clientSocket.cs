@@ -32,7 +32,7 @@ public class clientSocket
     private string address;
     private int port;
     private Socket client;
-    private int state = 0;      //0 未连接，1 已连接，2 已断开(未通知)，3 已通知
+    private int state = 0;      //0 未连接，1 已连接，2 已断开(未通知)，3 已通知，4 被对方断开(还有未取的消息)
     private int heartAnswers = 0;
     private ConcurrentQueue<MessageDate> received = new ConcurrentQueue<MessageDate>();
     private object sendLock = new object();
@@ -55,7 +55,7 @@ public class clientSocket
 
     public bool Connected
     {
-        get { return state == 1; }
+        get { return state == 1 || (state == 4 && !received.IsEmpty); }
     }
 
     /// <summary>
@@ -117,7 +117,7 @@ public class clientSocket
             }
         }
         catch (Exception) { }
-        Close();
+        Close(4);
     }
 
     public void SendMessage(MessageDate msg)
@@ -156,6 +156,8 @@ public class clientSocket
 
     private void RaiseClose()
     {
+        if (received.IsEmpty)
+            Interlocked.CompareExchange(ref state, 2, 4);
         if (Interlocked.CompareExchange(ref state, 3, 2) == 2 && SocketClose != null)
             SocketClose(this);
     }
@@ -207,7 +209,12 @@ public class clientSocket
     /// </summary>
     public void Close()
     {
-        if (Interlocked.CompareExchange(ref state, 2, 1) != 1) return;
+        Close(2);
+    }
+
+    private void Close(int closed)
+    {
+        if (Interlocked.CompareExchange(ref state, closed, 1) != 1) return;
         lock (heartLock)
             if (heartTimer != null)
             {
@@ -227,6 +234,7 @@ public class clientSocket
     /// </summary>
     public void DisConnect()
     {
+        Interlocked.CompareExchange(ref state, 2, 4);
         Close();
         RaiseClose();
     }

@@ -176,6 +176,12 @@ public class SocketTests : IDisposable
 		Engine.RunFrames(5);
 		Assert.Equal(1, log.Count(s => s == "x2"));
 		Assert.False(MessageManage.IsGameConnected);
+		Connect(2, p);
+		using (var c = l.AcceptSocket()) c.Send(Frame(4, 1));
+		Assert.True(Wait(() => log.Contains("x2")));
+		Assert.Equal(new[] { 4 }, got.Select(g => (int)g.m.scmd));
+		Engine.RunFrames(5);
+		Assert.Equal(1, log.Count(s => s == "x2"));
 		l.Stop();
 	}
 

@@ -126,6 +126,8 @@ public class TableTests
 		pk.Show(3, PK_Hua.h_Xiaow, PK_Val.v_joker);
 		Assert.False(Spr(pk, "xiaohua").enabled);
 		Assert.Equal(160, Spr(pk, "paival").height);
+		pk.Show(3, PK_Hua.h_Laizi, PK_Val.v_3);
+		Assert.Equal(new[] { "3", "lai" }, new[] { Sprite(pk, "paival"), Sprite(pk, "dahua") });
 		pk.IsMarked = true;
 		pk.SetDizhu(true);
 		Assert.True(Spr(pk, "cover").enabled && Spr(pk, "flgdz").enabled);
@@ -136,6 +138,7 @@ public class TableTests
 		Assert.False(pk.IsSelected);
 		Engine.RunFrames(10);
 		Near(Vector3.zero, pk.transform.Find("root").localPosition);
+		Near(Vector3.zero, pk.GetComponent<BoxCollider>().center);
 		pk.Init();
 		Assert.False(Spr(pk, "cover").enabled || Spr(pk, "flgdz").enabled || pk.IsMarked);
 

@@ -12,6 +12,11 @@ public class BGResize : MonoBehaviour {
         UICamera.onScreenResize += new UICamera.OnScreenResize(OnScreenResize);
 	}
 
+    void OnDestroy()
+    {
+        UICamera.onScreenResize -= new UICamera.OnScreenResize(OnScreenResize);
+    }
+
     void OnScreenResize()
     {
         float screenWidth = Screen.width;

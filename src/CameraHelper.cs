@@ -191,14 +191,14 @@ public class CameraHelper
 
     public IEnumerator MoveAndRotate(float in_wait_time = DefaultTime_MoveAni_Move_Wait)
     {
-        TweenPosition tw_begin_pos = TweenPosition.Begin(cam_root_obj, DefaultTime_MoveAni_Move, cam_root_obj.transform.parent.TransformPoint(cam_root_targ_localPos));
+        TweenPosition tw_begin_pos = TweenPosition.Begin(cam_root_obj, DefaultTime_MoveAni_Move, cam_root_targ_localPos);
         tw_begin_pos.method = UITweener.Method.EaseInOut;
         TweenRotation tw_begin_rot = TweenRotation.Begin(cam_root_obj, DefaultTime_MoveAni_Move, Quaternion.Euler(cam_root_targ_localEul - cam_root_obj.transform.parent.rotation.eulerAngles));
         tw_begin_rot.method = UITweener.Method.EaseInOut;
         SoundHelper.Self.PlaySound("camera", 3);
         yield return new WaitForSeconds(DefaultTime_MoveAni_Move);
         yield return new WaitForSeconds(in_wait_time);
-        TweenPosition tw_end_pos = TweenPosition.Begin(cam_root_obj, DefaultTime_MoveAni_Move, cam_root_obj.transform.parent.TransformPoint(cam_root_begin_localPos));
+        TweenPosition tw_end_pos = TweenPosition.Begin(cam_root_obj, DefaultTime_MoveAni_Move, cam_root_begin_localPos);
         tw_end_pos.method = UITweener.Method.EaseInOut;
         TweenRotation tw_end_rot = TweenRotation.Begin(cam_root_obj, DefaultTime_MoveAni_Move, Quaternion.Euler(cam_root_begin_loaclEul - cam_root_obj.transform.parent.rotation.eulerAngles));
         tw_end_rot.method = UITweener.Method.EaseInOut;
@@ -208,14 +208,14 @@ public class CameraHelper
 
     public IEnumerator CameraMoveAndRotate(Vector3 in_targ_localPos, Vector3 in_targ_localEul, float in_wait_time = DefaultTime_MoveAni_Move_Wait)
     {
-        TweenPosition tw_begin_pos = TweenPosition.Begin(cam_root_obj, DefaultTime_MoveAni_Move, cam_root_obj.transform.parent.TransformPoint(in_targ_localPos));
+        TweenPosition tw_begin_pos = TweenPosition.Begin(cam_root_obj, DefaultTime_MoveAni_Move, in_targ_localPos);
         tw_begin_pos.method = UITweener.Method.EaseInOut;
         TweenRotation tw_begin_rot = TweenRotation.Begin(cam_root_obj, DefaultTime_MoveAni_Move, Quaternion.Euler(in_targ_localEul - cam_root_obj.transform.parent.rotation.eulerAngles));
         tw_begin_rot.method = UITweener.Method.EaseInOut;
         SoundHelper.Self.PlaySound("camera", 3);
         yield return new WaitForSeconds(DefaultTime_MoveAni_Move);
         yield return new WaitForSeconds(in_wait_time);
-        TweenPosition tw_end_pos = TweenPosition.Begin(cam_root_obj, DefaultTime_MoveAni_Move, cam_root_obj.transform.parent.TransformPoint(cam_root_begin_localPos));
+        TweenPosition tw_end_pos = TweenPosition.Begin(cam_root_obj, DefaultTime_MoveAni_Move, cam_root_begin_localPos);
         tw_end_pos.method = UITweener.Method.EaseInOut;
         TweenRotation tw_end_rot = TweenRotation.Begin(cam_root_obj, DefaultTime_MoveAni_Move, Quaternion.Euler(cam_root_begin_loaclEul - cam_root_obj.transform.parent.rotation.eulerAngles));
         tw_end_rot.method = UITweener.Method.EaseInOut;

@@ -145,6 +145,7 @@ public class Desk
     {
         if (self != null)
         {
+            OnPlayerChanged -= self.Desk_OnPlayerChanged;
             self.DeskPlayerNum = 4;
             self.PlayerArr.Release();
             self.PlayerArr = null;

@@ -44,7 +44,8 @@ public class HttpHelper : MonoBehaviour {
             if (currTask[i].www.isDone) {
                 try {
                     currTask[i].task.onload(currTask[i].www, currTask[i].task.tag);
-                } catch {
+                } catch (System.Exception ex) {
+                    Debug.LogError(ex.Message);
                 }
                 currTask.RemoveAt(i);
             }

@@ -183,6 +183,8 @@ public class Loading
         }
         
         txtProg = string.Empty;
+        objSelf.SetActive(true);
+        showText();
     }
 
     public void Hide(float time = 0.5f)

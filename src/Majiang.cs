@@ -181,6 +181,7 @@ public class Majiang : MonoBehaviour
             {
                 if (objPiziFlg != null) objPiziFlg.SetActive(false);
                 if (objLaiziFlg != null) objLaiziFlg.SetActive(false);
+                updateHuase();
             }
         }
     }
@@ -421,7 +422,7 @@ public class Majiang : MonoBehaviour
         yield return new WaitForSeconds(time);
         if (ani != null)
         {
-            ani.time = 1f;
+            ani.time = time;
             aniSelf.Sample();
             aniSelf.enabled = false;
         }

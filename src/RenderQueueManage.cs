@@ -50,6 +50,7 @@ public class RenderQueueManage : MonoBehaviour {
 	}
 	void OnDestroy()
 	{
+		if (panel != null) panel.onGeometryUpdated -= _Show;
 		panel = null;
 		if(listRender != null)
 		{

@@ -96,7 +96,9 @@ public class ResManage {
     public void DeleteCache() {
         string path = Path.Combine(HotVersionData.GameDataPath, "download/");
         DirectoryInfo dir = new DirectoryInfo(path);
-        dir.Delete(true);
+        if (dir.Exists) {
+            dir.Delete(true);
+        }
     }
 
     public void ClearVersion(string gname, VersionInfo locVer) {

@@ -108,7 +108,8 @@ public class SoundHelper : MonoBehaviour {
 	public float SoundValOther{
 		set{ 
 			soundValOther = value;
-			NGUITools.soundVolume = soundValOther;
+			if(otherSoundEnable)
+				NGUITools.soundVolume = soundValOther;
 			foreach(AudioSource ad in otherAudio)
 			{
 				ad.volume = soundValOther;

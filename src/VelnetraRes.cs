@@ -66,8 +66,22 @@ public class VelnetraRes : MonoBehaviour {
                     }
                     if (string.IsNullOrEmpty(www.error))
                     {
-                        hotver hover = JsonMapper.ToObject<hotver>(www.text);
-                        checkVersion(gname, hover);
+                        hotver hover = null;
+                        try
+                        {
+                            hover = JsonMapper.ToObject<hotver>(www.text);
+                        }
+                        catch
+                        {
+                        }
+                        if (hover != null && hover.ver != null && hover.url != null)
+                        {
+                            checkVersion(gname, hover);
+                        }
+                        else
+                        {
+                            OnUpdateOver(gname, loadoverType.verHotErr);
+                        }
                     }
                     else
                     {
@@ -158,6 +172,8 @@ public class VelnetraRes : MonoBehaviour {
 
             // 已经下载的个数
             int haveDownCount = 0;
+            // 是否有文件下载失败
+            bool haveErr = false;
             ResManage.Self.DownloadFile(gname, hover, down_list, (www, tag) => {
                 try {
                     if (string.IsNullOrEmpty(www.error)) {
@@ -166,16 +182,23 @@ public class VelnetraRes : MonoBehaviour {
                         temp_res.h = ResManage.Self.GetSha1Code(www.bytes);
                         temp_res.s = www.bytes.Length;
 
+                        if (!temp_res.h.Equals(serVer.r[tag].h)) {
+                            throw new System.Exception("sha1 mismatch: " + tag);
+                        }
+
+                        ResManage.Self.SaveFile(gname, www, tag);
+
                         if (locVer.r.ContainsKey(tag)) {
                             locVer.r[tag] = temp_res;
                         } else {
                             locVer.r.Add(tag, temp_res);
                         }
-
-                        ResManage.Self.SaveFile(gname, www, tag);
+                    } else {
+                        haveErr = true;
                     }
 
                 } catch (System.Exception ex) {
+                    haveErr = true;
                     Debug.LogError(ex.Message);
                 }
 
@@ -189,7 +212,7 @@ public class VelnetraRes : MonoBehaviour {
                     }
 
                     ResManage.Self.SaveVerJson(gname, locVer);
-                    OnUpdateOver(gname, loadoverType.verUpdate);
+                    OnUpdateOver(gname, haveErr ? loadoverType.verErr : loadoverType.verUpdate);
                 } else {
                     ResManage.Self.SaveVerJson(gname, locVer);
                 }
@@ -216,7 +239,11 @@ public class VelnetraRes : MonoBehaviour {
     /// <param name="gname"></param>
     private void OnUpdateOver(string gname, loadoverType type)
     {
-        if (!LastUpdateDic.ContainsKey(gname))
+        if (type == loadoverType.verHotErr || type == loadoverType.verErr)
+        {
+            LastUpdateDic.Remove(gname);
+        }
+        else if (!LastUpdateDic.ContainsKey(gname))
         {
             LastUpdateDic.Add(gname, Global_Variable.Time_Server);
         }

@@ -97,7 +97,7 @@ public class VelnetraSDK : MonoBehaviour
     {
         try
         {
-            if (focusStatus)
+            if (!focusStatus)
             {
                 TalkingDataGA.OnEnd();
             }
@@ -324,7 +324,7 @@ public class VelnetraSDK : MonoBehaviour
             {
                 // 获取静态ptr
                 IntPtr ptr = under.GetRawClass();
-                if (ptr.ToInt32() == 0)
+                if (ptr == IntPtr.Zero)
                 {
                     return string.Empty;
 
@@ -1133,8 +1133,8 @@ public class oneForm
             ADDField("com", com.ToString());
             ADDField("task", task.ToString());
         }
-        retry_c = RETRY_NUM;
-        over_t = RETRY_OVERTIME;
+        retry_c = retry;
+        over_t = over_time;
         private_object = o;
         Com = com;
         Task = task;
@@ -1152,7 +1152,7 @@ public class oneForm
 
     public oneForm(int com, int task, object o, string[] u, int retry, int over_time)
     {
-        oneForm_init(com, task, o, u, RETRY_NUM, RETRY_OVERTIME);
+        oneForm_init(com, task, o, u, retry, over_time);
     }
 
     public oneForm()

@@ -248,6 +248,12 @@ public class SceneTests : IDisposable
 		Engine.Tick();
 		Assert.Equal(23f * 4 / 3, bg.localScale.x, 3);
 		Assert.Equal(23f, bg.localScale.z, 3);
+		UnityEngine.Object.Destroy(bg.gameObject);
+		Engine.Tick();
+		PacketInfo.widthPixels = "0";
+		Screen.width = 1152;
+		Engine.Tick();
+		Assert.Equal(23f, bg.localScale.z, 3);
 	}
 
 	[Fact]

@@ -107,6 +107,18 @@ public class StartTests : IDisposable
 			Application.quitRequested = false;
 			Engine.SendToAll("OnApplicationPause", true);
 			Assert.Equal(0, paused);
+			int at = Out.Length;
+			Engine.SendToAll("OnApplicationFocus", true);
+			Assert.Contains("OnStart", Out.Substring(at));
+			Assert.DoesNotContain("OnEnd", Out.Substring(at));
+
+			SYSTEMSTATUS was = Global_Variable.sys_status;
+			Loading.Self.Hide();
+			Global_Variable.sys_status = SYSTEMSTATUS.ROLETOGAME;
+			Loading.Self.ShowLoading();
+			Global_Variable.sys_status = was;
+			Assert.True(Loading.Visible);
+			Assert.StartsWith("正在进入游戏", Label("text"));
 
 			sdk.EnterGame("mj");
 			Assert.StartsWith("正在检查资源更新", Label("text"));
@@ -131,7 +143,8 @@ public class StartTests : IDisposable
 				try
 				{
 					HttpListenerContext c = await l.GetContextAsync();
-					string body = c.Request.Url.AbsolutePath.EndsWith("hot_ver.php") ? "{\"ver\":\"7\",\"url\":\"http://127.0.0.1:" + port + "/{0}/{1}\"}" : "{broken";
+					string p = c.Request.Url.PathAndQuery, body = p.Contains("hottype=config") ? "{broken" : p.Contains("hot_ver.php") ? "{\"ver\":\"7\",\"url\":\"http://127.0.0.1:" + port + "/{0}/{1}\"}"
+						: p.EndsWith("mj_7.json") ? "{\"v\":7,\"h\":\"x\",\"r\":{\"mj/a.txt\":{\"h\":\"" + Convert.ToBase64String(SHA1.HashData(Encoding.UTF8.GetBytes("good"))) + "\",\"s\":4}}}" : p.EndsWith("a.txt") ? "evil" : "{broken";
 					c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body));
 					c.Response.Close();
 				}
@@ -174,6 +187,9 @@ public class StartTests : IDisposable
 			File.WriteAllText(Path.Combine(mj, "a.txt"), "a22");
 			File.Delete(Path.Combine(mj, "b.txt"));
 			File.WriteAllText(Path.Combine(mj, "c.txt"), "c");
+			Directory.CreateDirectory(Path.Combine(data, "mj", "c.txt"));
+			start(new[] { "config:verSame", "hall:verSame", "mj:verErr" });
+			Directory.Delete(Path.Combine(data, "mj", "c.txt"));
 			start(new[] { "config:verSame", "hall:verSame", "mj:verUpdate" });
 			Assert.Equal("a22", File.ReadAllText(Path.Combine(data, "mj", "a.txt")));
 			Assert.False(File.Exists(Path.Combine(data, "mj", "b.txt")));
@@ -193,7 +209,8 @@ public class StartTests : IDisposable
 
 			port = TestHost.FreePort();
 			HttpListener broken = BrokenList(port);
-			start(new[] { "config:verErr", "hall:verErr" });
+			start(new[] { "config:verHotErr", "hall:verErr", "mj:verErr" });
+			Assert.False(File.Exists(Path.Combine(data, "mj", "a.txt")));
 			broken.Close();
 		}
 		finally { srv.Stop(); }

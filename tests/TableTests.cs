@@ -81,6 +81,7 @@ public class TableTests
 		Assert.True(ani.enabled && ani.isPlaying);
 		Engine.RunFrames(20);
 		Assert.False(ani.enabled);
+		Assert.Equal(0.5f, ani[MjAni.mjDaopai.ToString()].time);
 	}
 
 	[Theory]

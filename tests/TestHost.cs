@@ -11,6 +11,8 @@ public static class TestHost
 	/// <summary>Destroys every object, forgets assets, and points the data folder at a new empty folder.</summary>
 	public static string Fresh()
 	{
+		// Heartbeat timers and the test servers run on the thread pool: keep blocked connects from starving them.
+		System.Threading.ThreadPool.SetMinThreads(16, 16);
 		Engine.Reset();
 		string dir = Path.Combine(Path.GetTempPath(), "velnetra-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);

@@ -62,7 +62,12 @@ namespace YunvaIM
             try
             {
                 Delegate hDelegate;
-                if (mProtocolEventTable.TryGetValue(protocolEnum, out hDelegate))
+                bool have;
+                lock (mProtocolEventTable)
+                {
+                    have = mProtocolEventTable.TryGetValue(protocolEnum, out hDelegate);
+                }
+                if (have)
                 {
                     Callback<object> callback = (Callback<object>)hDelegate;
                     if (callback != null)

@@ -95,7 +95,6 @@ public class Poker : PokerMini
             img_back.spriteName = "face1";
             img_dhua.spriteName = huaname;
             img_xhua.spriteName = huaname;
-            img_paival.spriteName = valname;
             if (hua == PK_Hua.h_Hei || hua == PK_Hua.h_Cao || hua == PK_Hua.h_Xiaow || hua == PK_Hua.h_Daw)
             {
                 img_paival.spriteName = valname;
@@ -103,6 +102,10 @@ public class Poker : PokerMini
             else if (hua == PK_Hua.h_Hong || hua == PK_Hua.h_Fang)
             {
                 img_paival.spriteName = valname + "-red";
+            }
+            else
+            {
+                img_paival.spriteName = valname;
             }
             if (val == PK_Val.v_joker || val == PK_Val.v_JOKER)
             {

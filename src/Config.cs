@@ -349,13 +349,13 @@ public class Config
             if (publishContentArr != null)
             {
                
-                JsonNode_Array enableChessTypesArr = new JsonNode_Array();
+                JsonNode_Array publishContentNodes = new JsonNode_Array();
                 foreach (string n in publishContentArr)
                 {
-                    enableChessTypesArr.Add(new JsonNode_ValueString(n));
+                    publishContentNodes.Add(new JsonNode_ValueString(n));
 
                 }
-                json["publishContentArr"] = enableChessTypesArr;
+                json["publishContentArr"] = publishContentNodes;
             }
             else
             {
@@ -376,12 +376,12 @@ public class Config
 
             if (jsonObj.ContainsKey("publishContentArr") && !jsonObj["publishContentArr"].IsNull())
             {
-                JsonNode_Array jsonEnableChessTypes = jsonObj["publishContentArr"] as JsonNode_Array;
-                publishContentArr = new string[jsonEnableChessTypes.Count];
+                JsonNode_Array jsonPublishContent = jsonObj["publishContentArr"] as JsonNode_Array;
+                publishContentArr = new string[jsonPublishContent.Count];
                 for (int i = 0; i < publishContentArr.Length; i++)
                 {
 
-                    publishContentArr[i] = (string)(jsonEnableChessTypes[i] as JsonNode_ValueString);
+                    publishContentArr[i] = (string)(jsonPublishContent[i] as JsonNode_ValueString);
                 }
             }
         }

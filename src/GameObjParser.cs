@@ -34,7 +34,7 @@ public static class GameObjParser
     /// </summary>
     static List<objActive> objActArr = new List<objActive>();
     static List<comParam> comParArr = new List<comParam>();
-    static Dictionary<uint, GameObject> objIdDick = new Dictionary<uint, GameObject>();
+    static Dictionary<uint, GameObject> objIdDic = new Dictionary<uint, GameObject>();
     /// <summary>
     /// Three passes, in this order. First every object is created and its id registered. Then the
     /// fills run, so references to any object in the tree resolve, even later siblings. Activation
@@ -44,7 +44,7 @@ public static class GameObjParser
     {
         comParArr.Clear();
         objActArr.Clear();
-        objIdDick.Clear();
+        objIdDic.Clear();
         GameObject r = ResumeGameObject((json as MyJson.JsonNode_Object), parent);
         FillGameObject();
         EnableGameObject();
@@ -132,7 +132,7 @@ public static class GameObjParser
         // The active flag is stored as a number and cast to bool.
         bool act = (bool)(json["active"] as MyJson.JsonNode_ValueNumber);
         // A duplicate _id overwrites the earlier entry; the later object wins.
-        objIdDick[id] = obj;
+        objIdDic[id] = obj;
         objActArr.Add(new objActive(obj, act));
         JsonNode_Object transParam = null;
 
@@ -206,9 +206,9 @@ public static class GameObjParser
     }
     public static GameObject IDToObj(uint id)
     {
-        if (objIdDick.ContainsKey(id))
+        if (objIdDic.ContainsKey(id))
         {
-            return objIdDick[id];
+            return objIdDic[id];
         }
         return null;
     }
@@ -224,23 +224,23 @@ public static class GameObjParser
         }
         return o.GetComponent<T>();
     }
-    public static uint ComponentToID(Component id)
+    public static uint ComponentToID(Component com)
     {
-        if (id == null)
+        if (com == null)
         {
             return 0;
         }
-        return ObjToID(id.gameObject);
+        return ObjToID(com.gameObject);
     }
-    public static uint ObjToID(GameObject id)
+    public static uint ObjToID(GameObject obj)
     {
-        if (id == null)
+        if (obj == null)
         {
             return 0;
         }
         // The instance id is reinterpreted as uint, so -1234 becomes 4294966062. 0 is returned for
         // null.
-        return (uint)id.GetInstanceID();
+        return (uint)obj.GetInstanceID();
     }
 
 }

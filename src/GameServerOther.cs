@@ -16,12 +16,12 @@ public class GameServerOther:VoBase
         }
         else
         {
-            MyJson.JsonNode_Object jsonNode_Object2 = new MyJson.JsonNode_Object();
+            MyJson.JsonNode_Object dictNode = new MyJson.JsonNode_Object();
             foreach (KeyValuePair<string, CongfigItem> current in dict)
             {
-                jsonNode_Object2.Add(current.Key, (current.Value != null) ? current.Value.Serialized() : jsonNull());
+                dictNode.Add(current.Key, (current.Value != null) ? current.Value.Serialized() : jsonNull());
             }
-            jsonNode_Object.Add("dict", jsonNode_Object2);
+            jsonNode_Object.Add("dict", dictNode);
         }
         if (this.dict_smallGame == null)
         {
@@ -29,12 +29,12 @@ public class GameServerOther:VoBase
         }
         else
         {
-            MyJson.JsonNode_Object jsonNode_Object3 = new MyJson.JsonNode_Object();
-            foreach (KeyValuePair<string, CongfigItem> current2 in dict_smallGame)
+            MyJson.JsonNode_Object smallGameNode = new MyJson.JsonNode_Object();
+            foreach (KeyValuePair<string, CongfigItem> current in dict_smallGame)
             {
-                jsonNode_Object3.Add(current2.Key, (current2.Value != null) ? current2.Value.Serialized() : jsonNull());
+                smallGameNode.Add(current.Key, (current.Value != null) ? current.Value.Serialized() : jsonNull());
             }
-            jsonNode_Object.Add("dict_smallGame", jsonNode_Object3);
+            jsonNode_Object.Add("dict_smallGame", smallGameNode);
         }
         return jsonNode_Object;
     }
@@ -43,9 +43,9 @@ public class GameServerOther:VoBase
         MyJson.JsonNode_Object jsonNode_Object = json as MyJson.JsonNode_Object;
         if (jsonNode_Object.ContainsKey("dict") && !jsonNode_Object["dict"].IsNull())
         {
-            MyJson.JsonNode_Object jsonNode_Object2 = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
+            MyJson.JsonNode_Object dictNode = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
             this.dict = new Dictionary<string, CongfigItem>();
-            foreach (KeyValuePair<string, MyJson.IJsonNode> current in jsonNode_Object2)
+            foreach (KeyValuePair<string, MyJson.IJsonNode> current in dictNode)
             {
                 if (!current.Value.IsNull())
                 {
@@ -57,15 +57,15 @@ public class GameServerOther:VoBase
         }
         if (jsonNode_Object.ContainsKey("dict_smallGame") && !jsonNode_Object["dict_smallGame"].IsNull())
         {
-            MyJson.JsonNode_Object jsonNode_Object3 = jsonNode_Object["dict_smallGame"] as MyJson.JsonNode_Object;
+            MyJson.JsonNode_Object smallGameNode = jsonNode_Object["dict_smallGame"] as MyJson.JsonNode_Object;
             this.dict_smallGame = new Dictionary<string, CongfigItem>();
-            foreach (KeyValuePair<string, MyJson.IJsonNode> current2 in jsonNode_Object3)
+            foreach (KeyValuePair<string, MyJson.IJsonNode> current in smallGameNode)
             {
-                if (!current2.Value.IsNull())
+                if (!current.Value.IsNull())
                 {
-                    CongfigItem value2 = new CongfigItem();
-                    value2.Unserialized(current2.Value as MyJson.JsonNode_Object);
-                    dict_smallGame[current2.Key] = value2;
+                    CongfigItem value = new CongfigItem();
+                    value.Unserialized(current.Value as MyJson.JsonNode_Object);
+                    dict_smallGame[current.Key] = value;
                 }
             }
         }

@@ -17,12 +17,12 @@ public class LangPack:VoBase
         }
         else
         {
-            MyJson.JsonNode_Object jsonNode_Object2 = new MyJson.JsonNode_Object();
+            MyJson.JsonNode_Object dictNode = new MyJson.JsonNode_Object();
             foreach (KeyValuePair<string, string> current in dict)
             {
-                jsonNode_Object2.Add(current.Key, new MyJson.JsonNode_ValueString(current.Value));
+                dictNode.Add(current.Key, new MyJson.JsonNode_ValueString(current.Value));
             }
-            jsonNode_Object.Add("dict", jsonNode_Object2);
+            jsonNode_Object.Add("dict", dictNode);
         }
         return jsonNode_Object;
     }
@@ -35,9 +35,9 @@ public class LangPack:VoBase
         }
         if (jsonNode_Object.ContainsKey("dict") && !jsonNode_Object["dict"].IsNull())
         {
-            MyJson.JsonNode_Object jsonNode_Object2 = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
+            MyJson.JsonNode_Object dictNode = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
             this.dict = new Dictionary<string, string>();
-            foreach (KeyValuePair<string, MyJson.IJsonNode> current in jsonNode_Object2)
+            foreach (KeyValuePair<string, MyJson.IJsonNode> current in dictNode)
             {
                 dict[current.Key] = (string)((current.Value as MyJson.JsonNode_ValueString));
             }

@@ -15,9 +15,7 @@ public class Links_List : VoBase
 		if (HttpUrl != null) {
 			MyJson.JsonNode_Array jsonNode_Array = new MyJson.JsonNode_Array ();
 			foreach ( var p in HttpUrl) {
-				MyJson.JsonNode_Array jsonNode_Array2 = jsonNode_Array;
-				MyJson.JsonNode_ValueString jsonNode_ValueString = new MyJson.JsonNode_ValueString (p);
-				jsonNode_Array2.Add (jsonNode_ValueString);
+				jsonNode_Array.Add (new MyJson.JsonNode_ValueString (p));
 			}
 			jsonNode_Object.Add ("HttpUrl",jsonNode_Array);
 		} 
@@ -27,15 +25,14 @@ public class Links_List : VoBase
 		if (TcpLinks != null) {
 			MyJson.JsonNode_Array jsonNode_Array = new MyJson.JsonNode_Array ();
 			foreach (var p in TcpLinks) {
-				MyJson.JsonNode_Array jsonNode_Array2 = jsonNode_Array;
-				MyJson.IJsonNode var;
+				MyJson.IJsonNode node;
 				
 				if(p != null){
-					var = p.Serialized ();
+					node = p.Serialized ();
 				}else{
-					var = jsonNull ();
+					node = jsonNull ();
 				}
-				jsonNode_Array2.Add(var);
+				jsonNode_Array.Add(node);
 			}
 			jsonNode_Object.Add ("TcpLinks",jsonNode_Array);
 		} 

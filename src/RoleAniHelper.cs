@@ -69,9 +69,9 @@ public class RoleAniHelper{
 		if (objRole == null) {
 			objRole = Resources.Load ("RoleAni/objRole") as GameObject;
 		}
-		GameObject aa = GameObject.Instantiate (objRole) as GameObject;
+		GameObject objInst = GameObject.Instantiate (objRole);
 
-		roleAni ani = aa.GetComponent<roleAni>();
+		roleAni ani = objInst.GetComponent<roleAni>();
 		ani.tranSelf.parent = trans;
 		ani.tranSelf.localScale = Vector3.one * scale;
 		ani.tranSelf.localPosition = pos;

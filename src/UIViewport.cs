@@ -23,21 +23,21 @@ public class UIViewport : MonoBehaviour
 		// Without both markers the camera keeps its last rect and size.
 		if ((topLeft != null) && (bottomRight != null))
 		{
-			Vector3 vector = sourceCamera.WorldToScreenPoint(topLeft.position);
-			Vector3 vector2 = sourceCamera.WorldToScreenPoint(bottomRight.position);
+			Vector3 topLeftScreen = sourceCamera.WorldToScreenPoint(topLeft.position);
+			Vector3 bottomRightScreen = sourceCamera.WorldToScreenPoint(bottomRight.position);
 			// The rect is normalized to 0..1; x comes from topLeft but y from bottomRight because
 			// screen y grows upward.
-			Rect rect = new Rect(vector.x / Screen.width, vector2.y / Screen.height, (vector2.x - vector.x) / Screen.width, (vector.y - vector2.y) / Screen.height);
+			Rect rect = new Rect(topLeftScreen.x / Screen.width, bottomRightScreen.y / Screen.height, (bottomRightScreen.x - topLeftScreen.x) / Screen.width, (topLeftScreen.y - bottomRightScreen.y) / Screen.height);
 			// fullSize is the orthographic size when the rect spans the whole screen height; half
 			// the height gives half of it.
-			float num = fullSize * rect.height;
+			float size = fullSize * rect.height;
 			if (rect != mCam.rect)
 			{
 				mCam.rect = rect;
 			}
-			if (mCam.orthographicSize != num)
+			if (mCam.orthographicSize != size)
 			{
-				mCam.orthographicSize = num;
+				mCam.orthographicSize = size;
 			}
 		}
 	}

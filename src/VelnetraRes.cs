@@ -42,16 +42,16 @@ public class VelnetraRes : MonoBehaviour {
         }
         else
         {
-            bool lastukgqs = false;
+            bool updatedRecently = false;
             if (LastUpdateDic.ContainsKey(gname)) 
             {
                 int LastUpdateTime = LastUpdateDic[gname];
                 if (Global_Variable.Time_Server - LastUpdateTime < 3600)
                 {
-                    lastukgqs = true;
+                    updatedRecently = true;
                 }
             }
-            if (lastukgqs)
+            if (updatedRecently)
             {
                 OnUpdateOver(gname, loadoverType.verHaveUpdate);
             }

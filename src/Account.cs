@@ -35,10 +35,10 @@ public class Account : VoBase
     public override IJsonNode Serialized()
 	{
 		JsonNode_Object _json = new JsonNode_Object();
-        _json["uid"] = new JsonNode_ValueNumber((double)this.uid);
+        _json["uid"] = new JsonNode_ValueNumber(this.uid);
         _json["uname"] = new JsonNode_ValueString(this.uname);
         _json["pwd"] = new JsonNode_ValueString(this.pwd);
-        _json["lqd"] = new JsonNode_ValueNumber((double)this.lqd);
+        _json["lqd"] = new JsonNode_ValueNumber(this.lqd);
         _json["nick"] = new JsonNode_ValueString(this.nick);
         return _json;
 

@@ -55,7 +55,7 @@ public class AccountList : VoBase
         {
             _json["accountlist"] = jsonNull();
         }
-        _json["WriteTime"] = new JsonNode_ValueNumber((double)this.WriteTime);
+        _json["WriteTime"] = new JsonNode_ValueNumber(this.WriteTime);
         _json["onlystr"] = new JsonNode_ValueString(this.onlystr);
         return _json;
 

@@ -85,8 +85,8 @@ public class CameraHelper
             self = new CameraHelper();
             self.cam_root_obj = GameRunObj.Self.Tranself.Find("camRoot").gameObject;
             self.cam_trans = GameRunObj.Self.Tranself.Find("camRoot/Main Camera");
-            float ww = (float)Screen.width;
-            float hh = (float)Screen.height;
+            float ww = Screen.width;
+            float hh = Screen.height;
             float ratio = ww / hh;
             float range02 = Mathf.InverseLerp(16f / 9f, 4f / 3f, ratio);
             self.cam_root_begin_localPos = Vector3.Lerp(new Vector3(0, 7, -12.7f), new Vector3(0, 9, -15.7f), range02);

@@ -98,7 +98,7 @@ public class Desk
         set
         {
             _deskState = value;
-            Global_Variable.CurrMatchInfo.CheckMatchState(5);
+            Global_Variable.CurrMatchInfo.CheckMatchState((int)SYSTEMSTATUS.INDESK);
         }
     }
 

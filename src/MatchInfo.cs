@@ -1,4 +1,4 @@
-// The match being played: Desk passes 5 (SYSTEMSTATUS.INDESK) on each desk state change, which starts a READY (signed-up) match.
+// The match being played: Desk passes SYSTEMSTATUS.INDESK on each desk state change, which starts a READY (signed-up) match.
 public class MatchInfo
 {
     public GameMode mode = GameMode.Match;

@@ -15,9 +15,9 @@ public class RoleAniConfig : VoBase {
 		}else{
 			JsonNode_Object tempArr = new JsonNode_Object();
 			foreach( KeyValuePair<string,RoleAniItem> kv in RoleAniDic ){
-				tempArr[ kv.Key ] = ((RoleAniItem)(kv.Value)) == null ? jsonNull() : (IJsonNode)kv.Value.Serialized();
+				tempArr[ kv.Key ] = kv.Value == null ? jsonNull() : kv.Value.Serialized();
 			}
-			tmp[ "RoleAniDic" ] = (IJsonNode)(tempArr);
+			tmp[ "RoleAniDic" ] = tempArr;
 		}
 		
 		

@@ -33,7 +33,7 @@ public class RoleAniHelper{
 			// The "RoleAni" config is parsed once, on first use, and then kept.
 			if(roleconfig == null){
 				roleconfig = new RoleAniConfig();
-				roleconfig.Unserialized((IJsonNode)ResManage.Self.GetConfig( "RoleAni" ));
+				roleconfig.Unserialized(ResManage.Self.GetConfig( "RoleAni" ));
 			}
 			return roleconfig;
 		}

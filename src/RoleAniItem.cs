@@ -21,20 +21,20 @@ public class RoleAniItem : VoBase {
 		tempArr.Add(new JsonNode_ValueNumber(offset.y));
 		tempArr.Add(new JsonNode_ValueNumber(offset.z));
 
-		tmp[ "offset" ] = (IJsonNode)(tempArr);
+		tmp[ "offset" ] = tempArr;
 
 		tempArr = new JsonNode_Array();
 		tempArr.Add(new JsonNode_ValueNumber(scale.x));
 		tempArr.Add(new JsonNode_ValueNumber(scale.y));
 		tempArr.Add(new JsonNode_ValueNumber(scale.z));
-		tmp["scale"] = (IJsonNode)( tempArr);
+		tmp["scale"] = tempArr;
 
 		tempArr = new JsonNode_Array();
 		// Rotation is in Euler degrees, since ChangeRole passes it to Quaternion.Euler.
 		tempArr.Add(new JsonNode_ValueNumber(rotation.x));
 		tempArr.Add(new JsonNode_ValueNumber(rotation.y));
 		tempArr.Add(new JsonNode_ValueNumber(rotation.z));
-		tmp["rotation"] = (IJsonNode)( tempArr);
+		tmp["rotation"] = tempArr;
 		
 		return tmp;
 	}

@@ -157,10 +157,10 @@ public class SoundHelper : MonoBehaviour {
 			return;
 		
 		if (type == 1) {
-			sound =(AudioClip) ResHelper.Self.LoadSound(name);
+			sound = ResHelper.Self.LoadSound(name);
 			if(backSource == null)
 			{
-				backSource = (AudioSource)Instantiate(sourceAudio);
+				backSource = Instantiate(sourceAudio);
 				backSource.transform.parent = this.transform;
 			}
 			backSource.enabled = true;
@@ -182,7 +182,7 @@ public class SoundHelper : MonoBehaviour {
 				else
 					baseval = soundval;
 			}
-			sound =(AudioClip) ResHelper.Self.LoadSound(name);
+			sound = ResHelper.Self.LoadSound(name);
 			if(sound != null)
 			{
 				AudioSource ad = null;
@@ -198,7 +198,7 @@ public class SoundHelper : MonoBehaviour {
 				}
 				if(ad == null)
 				{
-					ad =(AudioSource) Instantiate(sourceAudio);
+					ad = Instantiate(sourceAudio);
 					ad.transform.parent = this.transform;
 					playBaseSource.Add(ad);
 				}

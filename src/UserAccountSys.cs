@@ -22,7 +22,7 @@ public class UserAccountSys
     //msg_code :: 11
     public static void InitAccountSys()
     {
-        oneForm mm = new oneForm(10000, 11, null, Global_Variable.links_list.HttpUrl);
+        oneForm mm = new oneForm(10000, AccountType.InitAccount, null, Global_Variable.links_list.HttpUrl);
         HttpManager.SendHttpMessage(mm);
     }
     public static void CallBack_InitAccountSys(oneForm msg)
@@ -45,14 +45,14 @@ public class UserAccountSys
         }
         if (event_useraccount != null)
         {
-            event_useraccount((int)data.status, AccountType.InitAccount, null, null);
+            event_useraccount(data.status, AccountType.InitAccount, null, null);
         }
     }
     //修改昵称
     //msg_code :: 5
     public static void ModifyNick(string unick)
     {
-        oneForm mm = new oneForm(10000, 5, null, Global_Variable.links_list.HttpUrl);
+        oneForm mm = new oneForm(10000, AccountType.ModifyNick, null, Global_Variable.links_list.HttpUrl);
         mm.ADDField("unick", unick);
         HttpManager.SendHttpMessage(mm);
     }
@@ -74,21 +74,21 @@ public class UserAccountSys
                 val = new string[] { modify.unick };
                 if (event_useraccount != null)
                 {
-                    event_useraccount((int)data.status, AccountType.ModifyNick, val, modify.bonus);
+                    event_useraccount(data.status, AccountType.ModifyNick, val, modify.bonus);
                 }
                 return;
             }
         }
         if (event_useraccount != null)
         {
-            event_useraccount((int)data.status, AccountType.ModifyNick, val, null);
+            event_useraccount(data.status, AccountType.ModifyNick, val, null);
         }
     }
     //绑定手机
     //msg_code :: 7
     public static void BindingPhoneNumber(string utel)
     {
-        oneForm mm = new oneForm(10000, 7, null, Global_Variable.links_list.HttpUrl);
+        oneForm mm = new oneForm(10000, AccountType.BindPhoneNum, null, Global_Variable.links_list.HttpUrl);
         mm.ADDField("utel", utel);
         HttpManager.SendHttpMessage(mm);
     }
@@ -112,14 +112,14 @@ public class UserAccountSys
         }
         if (event_useraccount != null)
         {
-            event_useraccount((int)data.status, AccountType.BindPhoneNum, val, null);
+            event_useraccount(data.status, AccountType.BindPhoneNum, val, null);
         }
     }
     //实名认证
     //msg_code :: 8
     public static void RealNameAuthentication(string name, string card)//名字 与 身份证号
     {
-        oneForm mm = new oneForm(10000, 8, null, Global_Variable.links_list.HttpUrl);
+        oneForm mm = new oneForm(10000, AccountType.RealNameAuth, null, Global_Variable.links_list.HttpUrl);
         mm.ADDField("utname", name);
         mm.ADDField("ucard", card);
         HttpManager.SendHttpMessage(mm);
@@ -144,14 +144,14 @@ public class UserAccountSys
         }
         if (event_useraccount != null)
         {
-            event_useraccount((int)data.status, AccountType.RealNameAuth, val, null);
+            event_useraccount(data.status, AccountType.RealNameAuth, val, null);
         }
     }
     //修改密码
     //msg_code :: 9
     public static void ChangePassword(string new1, string new2, string old)
     {
-        oneForm mm = new oneForm(10000, 9, null, Global_Variable.links_list.HttpUrl);
+        oneForm mm = new oneForm(10000, AccountType.ChangePassword, null, Global_Variable.links_list.HttpUrl);
         mm.ADDField("upwd", MessageDate.JalrevexPwdMd5(new1));
         mm.ADDField("urepwd", MessageDate.JalrevexPwdMd5(new2));
         mm.ADDField("uold", MessageDate.JalrevexPwdMd5(old));
@@ -177,14 +177,14 @@ public class UserAccountSys
         }
         if (event_useraccount != null)
         {
-            event_useraccount((int)data.status, AccountType.ChangePassword, val, null);
+            event_useraccount(data.status, AccountType.ChangePassword, val, null);
         }
     }
     //解绑手机
     //msg_code :: 10
     public static void UnBindingPhoneNumber(string utel)
     {
-        oneForm mm = new oneForm(10000, 10, null, Global_Variable.links_list.HttpUrl);
+        oneForm mm = new oneForm(10000, AccountType.UnBindPhoneNum, null, Global_Variable.links_list.HttpUrl);
         mm.ADDField("utel", utel);
         HttpManager.SendHttpMessage(mm);
     }
@@ -208,7 +208,7 @@ public class UserAccountSys
         }
         if (event_useraccount != null)
         {
-            event_useraccount((int)data.status, AccountType.UnBindPhoneNum, val, null);
+            event_useraccount(data.status, AccountType.UnBindPhoneNum, val, null);
         }
     }
     //绑定账户初始化

@@ -72,8 +72,7 @@ class BitHelper
 	}
 	public static Bounds ToBounds(byte[] bytes,int pos)
 	{
-		Bounds bound = new Bounds(ToVector3(bytes,pos),ToVector3(bytes,pos+12));
-		return bound;
+		return new Bounds(ToVector3(bytes,pos),ToVector3(bytes,pos+12));
 	}
 	/// <summary>
 	/// The byte order is a, r, g, b, not r, g, b, a. For example, opaque red (255,0,0,255) becomes

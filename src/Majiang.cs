@@ -435,7 +435,7 @@ public class Majiang : MonoBehaviour
     {
         if (time > 0 && Visible)
         {
-            TweenPosition tp = TweenPosition.Begin(objSelf, time, pos);
+            TweenPosition.Begin(objSelf, time, pos);
         }
         else
         {
@@ -450,7 +450,7 @@ public class Majiang : MonoBehaviour
     {
         if (time > 0 && Visible)
         {
-            TweenTransform tt = TweenTransform.Begin(objSelf, time, fromTrans, toTrans);
+            TweenTransform.Begin(objSelf, time, fromTrans, toTrans);
         }
         else
         {
@@ -470,8 +470,8 @@ public class Majiang : MonoBehaviour
             //移动到自己的本地坐标
             TweenPosition tp = TweenPosition.Begin(objSelf, time, LocalPos);
             tp.method = UITweener.Method.EaseOut;
-            TweenScale ts = TweenScale.Begin(objSelf, time, new Vector3(1, 1, 1));
-            TweenRotation tr = TweenRotation.Begin(objSelf, time, Quaternion.identity);
+            TweenScale.Begin(objSelf, time, new Vector3(1, 1, 1));
+            TweenRotation.Begin(objSelf, time, Quaternion.identity);
         }
         else
         {
@@ -489,9 +489,9 @@ public class Majiang : MonoBehaviour
         if (time > 0 && Visible)
         {
             //移动到自己的本地坐标
-            TweenPosition tp = TweenPosition.Begin(objSelf, time, pos);
-            TweenScale ts = TweenScale.Begin(objSelf, time, new Vector3(1, 1, 1));
-            TweenRotation tr = TweenRotation.Begin(objSelf, time, Quaternion.identity);
+            TweenPosition.Begin(objSelf, time, pos);
+            TweenScale.Begin(objSelf, time, new Vector3(1, 1, 1));
+            TweenRotation.Begin(objSelf, time, Quaternion.identity);
         }
         else
         {

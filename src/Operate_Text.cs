@@ -70,8 +70,7 @@ public class Operate_Text : MonoBehaviour {
     //根据filepath读取返回字符。
     public static string GetFile(string filepath)
     {
-        string getstr = GetFileStr(filepath);
-        return getstr;
+        return GetFileStr(filepath);
     }
 
 
@@ -106,8 +105,7 @@ public class Operate_Text : MonoBehaviour {
 
     public static string GetFileStr()
     {
-        string strFile = string.Empty;
-        return strFile;
+        return string.Empty;
     }
 
     //根据filepath读取返回字符。

@@ -57,8 +57,7 @@ public class ParticleManager
             pro.Partrans = pro.ParObj.transform;
             // Each instance gets its own RenderQueueManage bound to the given panel, so the effect
             // draws in order with that panel's widgets.
-            RenderQueueManage RenderM = (RenderQueueManage)pro.ParObj.AddComponent(typeof(RenderQueueManage));
-            pro.RenderManage = RenderM;
+            pro.RenderManage = (RenderQueueManage)pro.ParObj.AddComponent(typeof(RenderQueueManage));
             // This is null when the root object carries no ParticleSystem.
             pro.particleSystem = particle.GetComponent<ParticleSystem>();
             // The parent is set before localPosition so that Position is relative to the parent.

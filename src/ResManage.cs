@@ -56,8 +56,7 @@ public class ResManage {
     /// <returns></returns>
     public byte[] GetDll(string gname) {
         string path = String.Format("dll/{0}.dll", gname);
-        byte[] dllBytes = LoadFile(path);
-        return dllBytes;
+        return LoadFile(path);
     }
 
     /// <summary>
@@ -427,7 +426,7 @@ public class ResManage {
             return LoadLocalFile(path);
 
         } else {
-            TextAsset asset = Resources.Load(@file) as UnityEngine.TextAsset;
+            TextAsset asset = Resources.Load(file) as UnityEngine.TextAsset;
             return asset.bytes;
         }
     }

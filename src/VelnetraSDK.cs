@@ -175,8 +175,7 @@ public class VelnetraSDK : MonoBehaviour
         dllWantType_hall = dllEnv.GetType(string.Format("{0}.GameSDK", gname));
         dllMethod_hall.Clear();
         // 第一次执行加载大厅功能(D3Game.cs)
-        string method_name = "LoadGame";
-        DoMethod_hall(method_name, null);
+        DoMethod_hall("LoadGame", null);
 
     }
 
@@ -221,8 +220,7 @@ public class VelnetraSDK : MonoBehaviour
 
         dllMethod.Clear();
         // 第一次执行加载游戏
-        string method_name = "LoadGame";
-        DoMethod(method_name, null);
+        DoMethod("LoadGame", null);
     }
 
     /* 把逻辑部分抽出来
